@@ -280,6 +280,7 @@ public class CoachController : Singleton<CoachController>
 		
 		if (!GameManager.Instance.IsGameMenuOn())
 		{
+			AudioSource.PlayClipAtPoint(STools.RandomSelect<AudioClip>(audioClips), transform.position);
 		}
 		
 		// The pose is held for 2 seconds, then returns to neutral.
@@ -320,7 +321,7 @@ public class CoachController : Singleton<CoachController>
 	{
 		// The message shows only before the start, after 0.7 s in the level, and while no menu is
 		// open. It is cleared once the run begins.
-		if (player.GetCurrentPerformPhase() == PlayerControl.PerformPhase.BeforeStart)
+		if (player.GetCurrentPerformPhase() == PlayerControl.PerformPhase.Waiting)
 		{
 			if ((Time.time - levelStartTime) > 0.7f)
 			{

@@ -609,7 +609,7 @@ public class GameManager : Singleton<GameManager>
 
     private void BackgroundTapHandler()
     {
-        if (player.GetCurrentPerformPhase() == PlayerControl.PerformPhase.Ready) {
+        if (player.GetCurrentPerformPhase() == PlayerControl.PerformPhase.Waiting) {
             player.OnReadyTapReceived();
         }
     }
@@ -765,7 +765,7 @@ public class GameManager : Singleton<GameManager>
     void Update ()
     {
         // inputs
-        if (player.GetCurrentPerformPhase() == PlayerControl.PerformPhase.Ready) {
+        if (player.GetCurrentPerformPhase() == PlayerControl.PerformPhase.Waiting) {
             if (Input.GetKeyDown(KeyCode.Space)
                 || Input.GetKeyDown(KeyCode.Return)) {
                 if (!countrySelectionWindow.gameObject.activeInHierarchy) {
@@ -779,7 +779,7 @@ public class GameManager : Singleton<GameManager>
         }
 
         if (shouldAskCountryCode) {
-            if (player.GetCurrentPerformPhase() == PlayerControl.PerformPhase.Ready) {
+            if (player.GetCurrentPerformPhase() == PlayerControl.PerformPhase.Waiting) {
                 EnableCountrySelection();
                 if (countrySelectionWindow.gameObject.activeInHierarchy) {
                     shouldAskCountryCode = false;
@@ -1664,7 +1664,7 @@ public class GameManager : Singleton<GameManager>
         float resultScore = Score.Instance.score;
         string description = "I achieved " + String.Format("{0:0.00}", resultScore) + " seconds in Hurdles Masters.";
 
-        Singleton<Share>.Instance.ShareScreenshot("Share Result", description);
+        Singleton<Share>.Instance.ShareScreenshot("Share Result", description, description);
         GA.API.Design.NewEvent("Share:Result", resultScore);
         resultWindow.ShareResultsCompleted();
     }
@@ -1692,7 +1692,7 @@ public class GameManager : Singleton<GameManager>
         suggestions = suggestions.Replace("$", "\"");
 
         GA.API.Design.NewEvent("InviteFriends:Started", Time.realtimeSinceStartup);
-        FB.AppRequest("Try Hurdles Masters!");
+        FB.AppRequest("Try Hurdles Masters!", callback: FBInviteCallback);
     }
 
     private void FBInviteCallback(FBResult result)

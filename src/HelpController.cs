@@ -40,7 +40,7 @@ public class HelpController : MonoBehaviour {
 
 		// A start time of 0 means no shot is scheduled yet, so keep waiting until one is set and
 		// reached.
-		while (Time.time < pc.GetStartShotTime() || pc.GetStartShotTime() == 0f) {
+		while (!skipPressed && (Time.time < pc.GetStartShotTime() || pc.GetStartShotTime() == 0f)) {
 			yield return new WaitForSeconds(Random.Range(0.1f, 1f));
 		}
 
@@ -53,7 +53,7 @@ public class HelpController : MonoBehaviour {
 		int buttonNum = 0;
 		float lastJumpButtonPressTime = 0f;
 
-		while(pc.transform.position.x < gm.finishLine.transform.position.x) {
+		while(!skipPressed && pc.transform.position.x < gm.finishLine.transform.position.x) {
 			yield return new WaitForSeconds(0.025f + Random.Range(0f, 0.03f));
 			// Picks the nearest hurdle whose x is ahead of the player.
 			GameObject[] hurdles = GameObject.FindGameObjectsWithTag("Enemy");
@@ -99,6 +99,11 @@ public class HelpController : MonoBehaviour {
 				helpText.text = "3. Jump at the right time. Long button\npress jumps higher but slows you down.";
 				textChanged = true;
 			}
+		}
+
+		if (skipPressed) {
+			gm.StartCoroutine(gm.ReloadGame(false));
+			yield break;
 		}
 
 		yield return new WaitForSeconds(0.03f);

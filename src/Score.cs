@@ -125,7 +125,7 @@ public class Score : Singleton<Score>
                 }
             }
 
-            if ((playerControl.GetCurrentPerformPhase() != PlayerControl.PerformPhase.Inactive && playerControl.GetCurrentPerformPhase() != PlayerControl.PerformPhase.Finished))
+            if ((playerControl.GetCurrentPerformPhase() != PlayerControl.PerformPhase.Waiting && playerControl.GetCurrentPerformPhase() != PlayerControl.PerformPhase.Finished))
             {
                 // For the first 2 s after the shot "Go!!!" shows and score is not updated.
                 if (Time.time - playerControl.GetStartShotTime() > 2.0f)

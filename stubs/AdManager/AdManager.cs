@@ -1,0 +1,37 @@
+// Stand-in for the ad service's AdManager: initializes, shows and hides the ad banner, printing each call.
+using UnityEngine;
+
+public class AdManager
+{
+    private static AdManager instance;
+    private bool initialized;
+
+    public static AdManager Instance {
+        get {
+            if (instance == null) {
+                instance = new AdManager();
+            }
+            return instance;
+        }
+    }
+
+    public void InitializeAds()
+    {
+        initialized = true;
+        Debug.Log("Ads: initialized");
+    }
+
+    public void ShowAds()
+    {
+        if (!initialized) {
+            Debug.Log("Ads: not shown (not initialized)");
+            return;
+        }
+        Debug.Log("Ads: shown");
+    }
+
+    public void HideAds()
+    {
+        Debug.Log("Ads: hidden");
+    }
+}
