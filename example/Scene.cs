@@ -67,8 +67,8 @@ public static class Scene
         Rigidbody2D hurdleBody = hurdlePrefab.AddComponent<Rigidbody2D>();
         hurdleBody.mass = 5;
         BoxCollider2D hurdleBox = hurdlePrefab.AddComponent<BoxCollider2D>();
-        hurdleBox.center = new Vector2(0, 0.75f);
-        hurdleBox.size = new Vector2(0.1f, 1.5f);
+        hurdleBox.center = new Vector2(0, 0.68f);
+        hurdleBox.size = new Vector2(0.1f, 1.36f);
         HurdleSoundController hurdleSound = hurdlePrefab.AddComponent<HurdleSoundController>();
         hurdleSound.hurdleRigidBody = hurdleBody;
         hurdleSound.hurdleCrashSounds = Silence();
@@ -204,9 +204,9 @@ public static class Scene
         GameObject runner = Make("JavelinMan", null, 0, 0);
         runner.tag = "Player";
         Rigidbody2D body = runner.AddComponent<Rigidbody2D>();
-        body.mass = 1;
-        body.drag = 1.2f;
-        body.gravityScale = 3;
+        body.mass = 2;
+        body.drag = 0.3f;
+        body.gravityScale = 2.5f;
         BoxCollider2D box = runner.AddComponent<BoxCollider2D>();
         box.center = new Vector2(-0.2f, 1);
         box.size = new Vector2(0.5f, 2);

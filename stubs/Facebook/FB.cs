@@ -100,22 +100,15 @@ public static class FB
         }
     }
 
-    // The request goes to the given recipients, else to every friend of the profile, less excludeIds, at most maxRecipients.
-    public static void AppRequest(string message, string[] to = null, string filters = "", string[] excludeIds = null,
-        int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
+    // The request goes to every friend of the profile.
+    public static void AppRequest(string message, FacebookDelegate callback = null)
     {
         FBResult result;
         if (!IsLoggedIn) {
             result = new FBResult(string.Empty, "not logged in");
             Debug.Log("Facebook: app request \"" + message + "\": error, not logged in");
         } else {
-            List<string> recipients = new List<string>(to ?? friendIds.ToArray());
-            if (excludeIds != null) {
-                recipients.RemoveAll(id => Array.IndexOf(excludeIds, id) >= 0);
-            }
-            if (maxRecipients != null && recipients.Count > maxRecipients.Value) {
-                recipients.RemoveRange(maxRecipients.Value, recipients.Count - maxRecipients.Value);
-            }
+            List<string> recipients = friendIds;
             string requestId = (++lastRequestId).ToString();
             result = new FBResult(JsonSerializer.Serialize(new Dictionary<string, object> { { "request", requestId }, { "to", recipients } }), null);
             Debug.Log("Facebook: app request " + requestId + " \"" + message + "\" to " + recipients.Count + " friends");

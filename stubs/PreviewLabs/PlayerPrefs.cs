@@ -11,11 +11,9 @@ namespace PreviewLabs
     public static class PlayerPrefs
     {
         private const string FileName = "playerprefs.txt";
-        private static readonly object saveLock = new object();
         private static Dictionary<string, object> values;
         private static string readFrom;
         private static DateTime readFileTime;
-        private static volatile bool saving;
 
         public static string GetString(string key, string defaultValue = "")
         {
@@ -60,37 +58,26 @@ namespace PreviewLabs
             Values.Remove(key);
         }
 
+        // Writes at once, so no save is ever in progress.
         public static void Save()
         {
-            Dictionary<string, object> current = Values;
-            lock (saveLock) {
-                saving = true;
-                try {
-                    StringBuilder builder = new StringBuilder();
-                    foreach (KeyValuePair<string, object> pair in current) {
-                        builder.Append(TypeCode(pair.Value)).Append('\t').Append(Escape(pair.Key)).Append('\t');
-                        builder.Append(Escape(Format(pair.Value))).Append('\n');
-                    }
-                    string path = FilePath(readFrom);
-                    File.WriteAllText(path, builder.ToString());
-                    readFileTime = File.GetLastWriteTimeUtc(path);
-                } catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) {
-                    UnityEngine.Debug.LogError("PlayerPrefs: can't write " + FileName + ": " + e.Message);
-                } finally {
-                    saving = false;
-                }
+            StringBuilder builder = new StringBuilder();
+            foreach (KeyValuePair<string, object> pair in Values) {
+                builder.Append(TypeCode(pair.Value)).Append('\t').Append(Escape(pair.Key)).Append('\t');
+                builder.Append(Escape(Format(pair.Value))).Append('\n');
             }
+            string path = FilePath(readFrom);
+            File.WriteAllText(path, builder.ToString());
+            readFileTime = File.GetLastWriteTimeUtc(path);
         }
 
         public static bool IsSaveInProgress()
         {
-            return saving;
+            return false;
         }
 
         public static void WaitForSaveToFinish()
         {
-            lock (saveLock) {
-            }
         }
 
         // The values of the file under the current persistentDataPath, read again when that folder
@@ -119,26 +106,17 @@ namespace PreviewLabs
             if (!File.Exists(path)) {
                 return read;
             }
-            try {
-                foreach (string line in File.ReadAllLines(path)) {
-                    string[] parts = line.Split('\t');
-                    if (parts.Length != 3) {
-                        continue;
-                    }
-                    string key = Unescape(parts[1]);
-                    string text = Unescape(parts[2]);
-                    int intValue;
-                    float floatValue;
-                    if (parts[0] == "s") {
-                        read[key] = text;
-                    } else if (parts[0] == "i" && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out intValue)) {
-                        read[key] = intValue;
-                    } else if (parts[0] == "f" && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue)) {
-                        read[key] = floatValue;
-                    }
+            foreach (string line in File.ReadAllLines(path)) {
+                string[] parts = line.Split('\t');
+                string key = Unescape(parts[1]);
+                string text = Unescape(parts[2]);
+                if (parts[0] == "s") {
+                    read[key] = text;
+                } else if (parts[0] == "i") {
+                    read[key] = int.Parse(text, CultureInfo.InvariantCulture);
+                } else {
+                    read[key] = float.Parse(text, CultureInfo.InvariantCulture);
                 }
-            } catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) {
-                UnityEngine.Debug.LogError("PlayerPrefs: can't read " + FileName + ": " + e.Message);
             }
             return read;
         }
