@@ -135,6 +135,7 @@ public class SaveLoad : MonoBehaviour
             Debug.LogError("SaveLoad::LoadV2 - wrong checksum in saved game, resetting scores");
             gm.AlltimeBestResult = 0;
             gm.superSkillResults.Clear();
+            gm.todaysBestResult = 0;
             return false;
         }
         return true;

@@ -33,7 +33,7 @@ public class SelsarenScoresApi
         }
 
         List<SelsarenScoreInfo> scores = new List<SelsarenScoreInfo>();
-        Dictionary<string, long> topCounts = new Dictionary<string, long>();
+        HashSet<string> topTypes = new HashSet<string>();
         foreach (SelsarenScoresRequestFilter filter in filters) {
             foreach (string scoreType in filter.scoreTypes) {
                 Dictionary<string, SelsarenScoresServer.Entry> players;
@@ -44,7 +44,7 @@ public class SelsarenScoresApi
                 if (filter.searchGlobalTopScoresOnly) {
                     found = players.OrderBy(p => p.Value.score).ThenBy(p => p.Value.performedAt)
                         .Take(SelsarenScoresServer.TopScoresCount).ToList();
-                    topCounts[scoreType] = found.Count;
+                    topTypes.Add(scoreType);
                 } else {
                     found = players.Where(p => filter.playerIds.Contains(p.Key)).ToList();
                 }
@@ -67,7 +67,7 @@ public class SelsarenScoresApi
         }
         Debug.Log("Scores server: fetch of " + filters.Count + " filters from app " + appVersion + " (" + osInfo + ") answered " + scores.Count + " scores");
         string text = JsonSerializer.Serialize(scores, SelsarenScoresServer.JsonOptions);
-        return new SelsarenScoresFetchRequest(new WWW(text, null), scores, globalTopAsked, topCounts);
+        return new SelsarenScoresFetchRequest(new WWW(text, null), scores, globalTopAsked, topTypes);
     }
 
     // Keeps each player's best (lowest) score per type: topScore where it is set, else score.

@@ -7,14 +7,14 @@ public class SelsarenScoresFetchRequest
     private readonly WWW www;
     private readonly List<SelsarenScoreInfo> scores;
     private readonly bool globalTopAsked;
-    private readonly Dictionary<string, long> topCounts;
+    private readonly HashSet<string> topTypes;
 
-    internal SelsarenScoresFetchRequest(WWW www, List<SelsarenScoreInfo> scores, bool globalTopAsked, Dictionary<string, long> topCounts)
+    internal SelsarenScoresFetchRequest(WWW www, List<SelsarenScoreInfo> scores, bool globalTopAsked, HashSet<string> topTypes)
     {
         this.www = www;
         this.scores = scores;
         this.globalTopAsked = globalTopAsked;
-        this.topCounts = topCounts;
+        this.topTypes = topTypes;
     }
 
     public WWW GetWWWRequest()
@@ -31,14 +31,13 @@ public class SelsarenScoresFetchRequest
         return SelsarenScoresServer.TopScoresCount;
     }
 
-    // {"score_count": number of scores answered} for a score type asked for as a global top list.
+    // {"score_count": the size of the top list} for a score type asked for as a global top list.
     public Dictionary<string, object> GetTopDetails(string scoreType)
     {
-        long count;
-        if (topCounts == null || !topCounts.TryGetValue(scoreType, out count)) {
+        if (topTypes == null || !topTypes.Contains(scoreType)) {
             return null;
         }
-        return new Dictionary<string, object> { { "score_count", count } };
+        return new Dictionary<string, object> { { "score_count", (long)SelsarenScoresServer.TopScoresCount } };
     }
 
     // Null when the request failed.

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): sound (AudioClip, AudioSource, AudioListener); playing a sound prints it.
+// Stand-in for the Unity engine (UnityEngine): sound (AudioClip, AudioSource, AudioListener); playing a sound prints it
+// with the volume heard.
 using System.Globalization;
 
 namespace UnityEngine
@@ -23,8 +24,9 @@ namespace UnityEngine
             Report(clip, volume);
         }
 
+        // The volume heard: the sound's own, times the listener's.
         private static void Report(AudioClip clip, float volume) {
-            Debug.Log("Sound: " + clip.name + " volume " + volume.ToString(CultureInfo.InvariantCulture));
+            Debug.Log("Sound: " + clip.name + " volume " + (volume * AudioListener.volume).ToString(CultureInfo.InvariantCulture));
         }
     }
 

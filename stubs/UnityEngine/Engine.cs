@@ -48,6 +48,7 @@ namespace UnityEngine
             levelBuilder = null;
             QuitRequested = false;
             Application.targetFrameRate = 0;
+            AudioListener.volume = 1;
             Time.Reset();
             Input.Reset();
         }

@@ -103,6 +103,7 @@ namespace UnityEngine
             Collider2D[] colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
             HashSet<(Collider2D, Collider2D)> nowTouching = new HashSet<(Collider2D, Collider2D)>();
             List<(Collider2D, Collider2D, ContactPoint2D)> begun = new List<(Collider2D, Collider2D, ContactPoint2D)>();
+            List<(Rigidbody2D, Vector2, float)> pushes = new List<(Rigidbody2D, Vector2, float)>();
             for (int i = 0; i < colliders.Length; i++) {
                 for (int j = i + 1; j < colliders.Length; j++) {
                     Collider2D a = colliders[i];
@@ -118,9 +119,9 @@ namespace UnityEngine
                         continue;
                     }
                     if (bodyA == null) {
-                        PushOut(bodyB, Vector2.zero - contact.normal, overlap);
+                        pushes.Add((bodyB, Vector2.zero - contact.normal, overlap));
                     } else if (bodyB == null) {
-                        PushOut(bodyA, contact.normal, overlap);
+                        pushes.Add((bodyA, contact.normal, overlap));
                     }
                     nowTouching.Add((a, b));
                     if (!touching.Contains((a, b)) && !touching.Contains((b, a))) {
@@ -130,11 +131,15 @@ namespace UnityEngine
             }
             touching = nowTouching;
 
+            // The receivers see the velocities of the impact; the contacts take them away after.
             foreach ((Collider2D a, Collider2D b, ContactPoint2D contact) in begun) {
                 Send(a, b, contact);
                 ContactPoint2D reverse = contact;
                 reverse.normal = Vector2.zero - contact.normal;
                 Send(b, a, reverse);
+            }
+            foreach ((Rigidbody2D body, Vector2 normal, float overlap) in pushes) {
+                PushOut(body, normal, overlap);
             }
         }
 
