@@ -4,7 +4,6 @@ using UnityEngine;
 public class AdManager
 {
     private static AdManager instance;
-    private bool initialized;
 
     public static AdManager Instance {
         get {
@@ -17,16 +16,11 @@ public class AdManager
 
     public void InitializeAds()
     {
-        initialized = true;
         Debug.Log("Ads: initialized");
     }
 
     public void ShowAds()
     {
-        if (!initialized) {
-            Debug.Log("Ads: not shown (not initialized)");
-            return;
-        }
         Debug.Log("Ads: shown");
     }
 
