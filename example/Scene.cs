@@ -52,11 +52,11 @@ public static class Scene
         return box;
     }
 
-    static GameObject Button(string name, GameObject parent, float x, float y, float size = 1)
+    static GameObject Button(string name, GameObject parent, float x, float y, float z = 0)
     {
-        GameObject go = Make(name, parent, x, y);
+        GameObject go = Make(name, parent, x, y, z);
         go.AddComponent<tk2dUIItem>();
-        Box(go, size, size);
+        Box(go, 1, 1);
         return go;
     }
 
@@ -165,8 +165,8 @@ public static class Scene
 
         Text("SuperSkillText", anchor, -6, 4.4f);
         Button("SuperSkillInfoButton", anchor, -6, 3.6f);
-        Button("BackgroundButton", anchor, 0, 0, 1).GetComponent<BoxCollider>().size = new Vector3(18, 10, 0.1f);
-        anchor.transform.Find("BackgroundButton").localPosition = new Vector3(0, 0, 1);
+        GameObject background = Button("BackgroundButton", anchor, 0, 0, 1);
+        background.GetComponent<BoxCollider>().size = new Vector3(18, 10, 0.1f);
         Button("GameMenuButton", anchor, 8, 4.3f);
         Button("RestartButton", anchor, 8, 4.3f);
         Button("HelpButton", anchor, 7, 3.2f).AddComponent<SimpleObjectMover>();
