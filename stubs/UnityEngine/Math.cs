@@ -55,15 +55,11 @@ namespace UnityEngine
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
     }
 
-    // Rotations are kept but never applied.
+    // Rotations are never applied.
     public struct Quaternion
     {
-        public Vector3 eulerAngles;
-
         public static Quaternion Euler(Vector3 euler) {
-            Quaternion q = new Quaternion();
-            q.eulerAngles = euler;
-            return q;
+            return new Quaternion();
         }
     }
 
