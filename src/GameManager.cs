@@ -1133,6 +1133,9 @@ public class GameManager : Singleton<GameManager>
                 Debug.LogError("GameManager::GetScoresFromServer - got null from request.GetScores");
                 GA.API.Design.NewEvent("GetScores:Failure:NullFromServer", Time.realtimeSinceStartup);
             }
+            if (currentSOMEStatus == SOMEStatus.fetchingInfo || currentSOMEStatus == SOMEStatus.fetchingUpdatedInfo) {
+                SetSOMEStatusOnFailure();
+            }
             yield break; // CONTINUE GRACEFULLY
         }
 
@@ -1335,7 +1338,10 @@ public class GameManager : Singleton<GameManager>
         } else {
             Debug.LogError("GameManager::SyncHighScoresToServer - update request failed: " + request.GetWWWRequest().error);
             GA.API.Design.NewEvent("SyncScores:Failure:" + request.GetWWWRequest().error, Time.realtimeSinceStartup);
-            // the status is left as is here, GetScores handles the failure state
+            // a failed sync during login ends the login; a later one leaves the status as is
+            if (currentSOMEStatus == SOMEStatus.sendingInfo || currentSOMEStatus == SOMEStatus.sendingUpdatedInfo) {
+                SetSOMEStatusOnFailure();
+            }
         }
     }
 

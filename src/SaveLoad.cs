@@ -223,6 +223,7 @@ public class SaveLoad : MonoBehaviour
         ASCIIEncoding encoding = new ASCIIEncoding();
         SHA1 hasher = new SHA1CryptoServiceProvider();
         byte[] hash = hasher.ComputeHash(encoding.GetBytes(source));
+        hasher.Dispose();
 
         StringBuilder builder = new StringBuilder();
         foreach (byte b in hash)

@@ -32,7 +32,7 @@ public class Score : Singleton<Score>
     IEnumerator InitSelf()
     {
         // Waits frame by frame until the tagged player with its PlayerControl exists; Update
-        // assumes playerControl is set.
+        // waits for playerControl to be set.
         while (GameObject.FindGameObjectWithTag("Player") == null || GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerControl>() == null)
         {
             yield return true;
@@ -51,6 +51,10 @@ public class Score : Singleton<Score>
 
     private void Update()
     {
+        if (playerControl == null)
+        {
+            return;
+        }
         // Captured before this frame's update.
         previousScore = score;
         if (Singleton<GameManager>.Instance.IsHelpOn())

@@ -71,6 +71,10 @@ public class Share : Singleton<Share> {
             }
 
             Color[] watermarkPixels = scaledWatermark.GetPixels(0, 0, newWatermarkWidth, newWatermarkHeight);
+            if (scaledWatermark != watermark)
+            {
+                Destroy(scaledWatermark);
+            }
             int startX = 15;
             int startY = 15;
             // The mark is placed 15 px in from the bottom-left corner.

@@ -63,6 +63,26 @@ public class LeaderboardTests : GameTest
     }
 
     [Fact]
+    public void AFailedSyncOrFetchAfterSignInEndsTheLogin()
+    {
+        Server = "{'friendtop':{'1001':{'score':30,'appData':'Pat T, FI'}}}";
+        Start();
+        Race();
+        Environment.SetEnvironmentVariable("FACEBOOK_PROFILE", DataFile("me.json", Pat));
+        Game.Loginfb();
+        // the fetch was answered; the server breaks before my better best is synced
+        Server = "not json";
+        Run("wait 0.5");
+        Assert.Contains("SyncScores:Failure", Log);
+        Assert.False(Game.IsPlayerLoggingIn());
+        Assert.True(Game.IsPlayerLoginFailed());
+        SignIn(Pat);
+        Assert.Contains("GetScores:Failure", Log);
+        Assert.False(Game.IsPlayerLoggingIn());
+        Assert.True(Game.IsPlayerLoginFailed());
+    }
+
+    [Fact]
     public void SignInTakesABetterBestFromTheServer()
     {
         Server = "{'friendtop':{'1001':{'score':12,'appData':'Pat T, FI'}},'" + Day + "':{'1001':{'score':12,'appData':'Pat T, FI'}}}";

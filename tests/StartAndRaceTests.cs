@@ -66,6 +66,15 @@ public class StartAndRaceTests : GameTest
     }
 
     [Fact]
+    public void ScoreWaitsForARunnerThatComesLater()
+    {
+        Engine.Reset();
+        Engine.LoadFirstLevel(() => new GameObject("Score").AddComponent<tk2dTextMesh>().gameObject.AddComponent<Score>());
+        Run("wait 0.1");
+        Assert.DoesNotContain("Exception", Log);
+    }
+
+    [Fact]
     public void StepBeforeTheShotIsAFalseStart()
     {
         Start();
