@@ -8,7 +8,6 @@ public class CountrySelectionWindowController : WindowController
 
 	private void OnEnable()
 	{
-		GameManager gameManager = GameManager.Instance;
 	}
 	
 	private void Update()

@@ -995,15 +995,13 @@ public class GameManager : Singleton<GameManager>
     public int GetWeekNumber(DateTime time)
     {
         CultureInfo cul = CultureInfo.InvariantCulture;
-        int weekNum = cul.Calendar.GetWeekOfYear(time, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
-        return weekNum;
+        return cul.Calendar.GetWeekOfYear(time, CalendarWeekRule.FirstDay, DayOfWeek.Monday);
     }
 
     public int GetDayOfYear(DateTime time)
     {
         CultureInfo cul = CultureInfo.InvariantCulture;
-        int dayNum = cul.Calendar.GetDayOfYear(time);
-        return dayNum;
+        return cul.Calendar.GetDayOfYear(time);
     }
 
     public HighScoreList WorldDailyTop {
@@ -1366,9 +1364,7 @@ public class GameManager : Singleton<GameManager>
 
     public bool IsPlayerLoggedIn()
     {
-        bool loggedIn = true;
-
-        loggedIn = FB.IsLoggedIn;
+        bool loggedIn = FB.IsLoggedIn;
 
         if (loggedIn) {
             if (currentSOMEStatus == SOMEStatus.connected
@@ -1525,8 +1521,7 @@ public class GameManager : Singleton<GameManager>
             return;
         }
 
-        Dictionary<string, object> ms;
-        ms = Json.Deserialize(resultString) as Dictionary<string, object>;
+        Dictionary<string, object> ms = Json.Deserialize(resultString) as Dictionary<string, object>;
         if (!ms.ContainsKey("name")) {
             SetSOMEStatusOnFailure();
             return;
@@ -1650,7 +1645,6 @@ public class GameManager : Singleton<GameManager>
 
     private void SetSOMEStatusOnFailure()
     {
-        SOMEStatus previousStatus = currentSOMEStatus;
         if (currentSOMEStatus == SOMEStatus.fetchingUpdatedInfo
             || currentSOMEStatus == SOMEStatus.sendingUpdatedInfo) {
             UpdateSOMEStatus(SOMEStatus.connected);
@@ -1742,9 +1736,9 @@ public class GameManager : Singleton<GameManager>
             if (!nonPlayingFriendIds.Contains(personId)) {
                 string requestActionString;
                 if (listOfPersonsObjects.Count > 1) {
-                    requestActionString = "" + requestId + "_" + personId + "?method=delete";
+                    requestActionString = requestId + "_" + personId + "?method=delete";
                 } else {
-                    requestActionString = "" + requestId + "";
+                    requestActionString = requestId;
                 }
                 FB.API(requestActionString, HttpMethod.DELETE, delegate(FBResult result2)
                 {
@@ -1784,8 +1778,7 @@ public class GameManager : Singleton<GameManager>
         int index = 0;
         foreach (string name in CountryArrays.Names) {
             if (locationName.Contains(name)) {
-                string abbreviation = CountryArrays.Abbreviations[index];
-                return abbreviation;
+                return CountryArrays.Abbreviations[index];
             }
             ++index;
         }
@@ -1803,13 +1796,12 @@ public class GameManager : Singleton<GameManager>
             return countryFlagSprites[countryCode];
         }
 
-        Texture2D t2d = null;
         TextAsset file = Resources.Load(countryCode) as TextAsset;
         if (file == null) {
             return null;
         }
 
-        t2d = new Texture2D(64, 44, TextureFormat.RGB24, false);
+        Texture2D t2d = new Texture2D(64, 44, TextureFormat.RGB24, false);
         t2d.name = "CountryFlag-" + countryCode;
         t2d.LoadImage(file.bytes);
 

@@ -68,7 +68,7 @@ public class PlayerControl : Singleton<PlayerControl> {
 	private bool simulateJump = false;         // Launch a jump from LateUpdate
 	private bool simulateKick = false;		   // Launch a kick from LateUpdate
 	private bool simulateThrow = false;        // Launch a throw from LateUpdate
-	public float alltimeBestResult = 00;	// Best score in meters of all time, update this after each run
+	public float alltimeBestResult = 0;	// Best time in seconds of all time, update this after each run
 	public float kickMinXForce = 50;		// How hard kicks hurdle horizontally?
 	public float kickMaxXForce = 100;		// How hard kicks hurdle horizontally?
 	public float kickMinYForce = 50;		// How hard kicks hurdle vertically?
@@ -693,13 +693,8 @@ void Awake() {
 
 	private void LateUpdate() {
 		float dt = Time.deltaTime;
-		// The jump starts here by setting vertical velocity directly; forceVector is computed but
-		// not applied.
+		// The jump starts here by setting vertical velocity directly.
 		if (simulateJump && grounded && dt > 0) {
-	        Vector2 unit = new Vector2(0.1f, 1);
-	        if (unit.x < 0) unit.x = 0;
-	        float sensitivityEfficiency = 1.0f; 
-	        Vector2 forceVector = unit.normalized * sensitivityEfficiency * jumpStartForce;
 			Vector2 velocity = rigidbody2D.velocity;
 			velocity.y = jumpUpVelocity;
 			rigidbody2D.velocity = velocity;

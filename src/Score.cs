@@ -65,9 +65,8 @@ public class Score : Singleton<Score>
                 // A start shot time of 0 means the shot hasn't been scheduled yet.
                 if (Time.time < playerControl.GetStartShotTime() || playerControl.GetStartShotTime() == 0)
                 {
-                    // In help mode the split is a fixed 1.5 s instead of the ready duration, and
-                    // each sound plays once per InitSelf run.
-                    if (Time.time - playerControl.GetStartTime() < 1.5f)
+                    // In help mode each sound plays once per InitSelf run.
+                    if (Time.time - playerControl.GetStartTime() < playerControl.GetReadyDuration())
                     {
                         if (!readySoundPlayed)
                         {

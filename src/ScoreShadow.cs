@@ -5,9 +5,8 @@ public class ScoreShadow : MonoBehaviour {
     public GameObject guiCopy;
 
 	void Awake () {
-        Vector3 pos = transform.position;
         // Sits 0.005 below the copied text and one unit nearer on z, giving a drop shadow.
-        pos = new Vector3(guiCopy.transform.position.x, guiCopy.transform.position.y - 0.005f, guiCopy.transform.position.z - 1);
+        Vector3 pos = new Vector3(guiCopy.transform.position.x, guiCopy.transform.position.y - 0.005f, guiCopy.transform.position.z - 1);
         transform.position = pos;
     }
 

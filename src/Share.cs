@@ -118,14 +118,9 @@ public class Share : Singleton<Share> {
         // RGB24 drops alpha.
         screenshotTexture = new Texture2D(textureWidth, textureHeight, TextureFormat.RGB24, false);
         screenshotTexture.name = "HurdlesResult";
-        float timeBefore = Time.realtimeSinceStartup;
-        string filename = null;
-        Texture2D targetTexture = screenshotTexture;
         screenshotTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
         yield return true;
         screenshotTexture.Apply();
-        float timeAfter = Time.realtimeSinceStartup;
-        float totalTime = timeAfter - timeBefore;
     }
 
     private void LateUpdate()
@@ -194,8 +189,8 @@ public class Share : Singleton<Share> {
 
         Color[] rpixels = result.GetPixels(0);
         // This works out to 1/targetWidth, stepping the UV across the source in target pixels.
-        float incX = ((float)1 / source.width) * ((float)source.width / targetWidth);
-        float incY = ((float)1 / source.height) * ((float)source.height / targetHeight);
+        float incX = (1f / source.width) * ((float)source.width / targetWidth);
+        float incY = (1f / source.height) * ((float)source.height / targetHeight);
         for (int px = 0; px < rpixels.Length; px++)
         {
             rpixels[px] = source.GetPixelBilinear(
@@ -223,7 +218,6 @@ public class Share : Singleton<Share> {
 
     public bool SharingEnabled()
     {
-        bool retVal = true;
-        return retVal;
+        return true;
     }
 }
