@@ -371,12 +371,12 @@ public class GameManager : Singleton<GameManager>
 
         player.alltimeBestResult = alltimeBestResult;
 
-        DateTime throwDay = DateTime.Now;
+        DateTime day = DateTime.Now;
         for (int i = 0; i < 7; ++i) {
-            if (superSkillResults.ContainsKey(FormatAsDate(throwDay))) {
-                player.superSkillDistances[i] = superSkillResults[FormatAsDate(throwDay)];
+            if (superSkillResults.ContainsKey(FormatAsDate(day))) {
+                player.superSkillDistances[i] = superSkillResults[FormatAsDate(day)];
             }
-            throwDay = throwDay.AddDays(-1.0);
+            day = day.AddDays(-1.0);
         }
 
         player.UpdateSuperSkill();
@@ -553,9 +553,9 @@ public class GameManager : Singleton<GameManager>
         float diff = (coord1 - coord2).magnitude;
         float normalized_diff = diff / Screen.dpi * 25.4f;
 
-        float newDiff = Mathf.Min(15.0f / normalized_diff, available_screen_h_in_mm / 4.0f / normalized_diff);
+        float newButtonScale = Mathf.Min(15.0f / normalized_diff, available_screen_h_in_mm / 4.0f / normalized_diff);
 
-        buttonScale = newDiff;
+        buttonScale = newButtonScale;
     }
 
     public void ReadButtonPositions()
@@ -1347,9 +1347,9 @@ public class GameManager : Singleton<GameManager>
     {
         if (leaderboardsWindow.gameObject.activeInHierarchy && leaderboardsWindow.currentOperation == WindowController.Operation.None) {
             leaderboardsWindow.DeactivateWindow();
-            int throwNumStart = GameManager.Instance.GetPerformanceNumber();
+            int performanceNumberAtStart = GameManager.Instance.GetPerformanceNumber();
             yield return new WaitForSeconds(leaderboardsWindow.moveAnimationTime);
-            if (GameManager.Instance.GetPerformanceNumber() == throwNumStart) {
+            if (GameManager.Instance.GetPerformanceNumber() == performanceNumberAtStart) {
                 leaderboardsWindow.SetHighscoreList();
                 leaderboardsWindow.ActivateWindow();
             }
@@ -1521,18 +1521,18 @@ public class GameManager : Singleton<GameManager>
             return;
         }
 
-        Dictionary<string, object> ms = Json.Deserialize(resultString) as Dictionary<string, object>;
-        if (!ms.ContainsKey("name")) {
+        Dictionary<string, object> userInfo = Json.Deserialize(resultString) as Dictionary<string, object>;
+        if (!userInfo.ContainsKey("name")) {
             SetSOMEStatusOnFailure();
             return;
         }
 
-        playerName = (string) ms["name"];
+        playerName = (string) userInfo["name"];
         playerId = FB.UserId;
 
         if (PlayerCountryCode == null) {
-            if (ms.ContainsKey("hometown")) {
-                Dictionary<string, object> hometownDict = (Dictionary<string, object>)ms["hometown"];
+            if (userInfo.ContainsKey("hometown")) {
+                Dictionary<string, object> hometownDict = (Dictionary<string, object>)userInfo["hometown"];
 
                 if (hometownDict.ContainsKey("name")) {
                     string hometownName = (string)hometownDict["name"];
@@ -1552,11 +1552,11 @@ public class GameManager : Singleton<GameManager>
         }
 
         if (PlayerCountryCode == null) {
-            if (ms.ContainsKey("location")) {
-                Dictionary<string, object> hometownDict = (Dictionary<string, object>)ms["location"];
+            if (userInfo.ContainsKey("location")) {
+                Dictionary<string, object> locationDict = (Dictionary<string, object>)userInfo["location"];
 
-                if (hometownDict.ContainsKey("name")) {
-                    string locationName = (string)hometownDict["name"];
+                if (locationDict.ContainsKey("name")) {
+                    string locationName = (string)locationDict["name"];
                     string locationCountryCode = ResolveCountryCode(locationName);
                     if (locationCountryCode != null) {
                         PlayerCountryCode = locationCountryCode;
@@ -1575,25 +1575,25 @@ public class GameManager : Singleton<GameManager>
         UpdateHighScoreListsAfterLogin();
 
         object valueDictObject;
-        ms.TryGetValue("friends", out valueDictObject);
+        userInfo.TryGetValue("friends", out valueDictObject);
 
         if (valueDictObject != null) {
             List<object> friendsFound = ((Dictionary<string, object>)valueDictObject)["data"] as List<object>;
             Dictionary<string, FacebookFriendInfo> newFriends = new Dictionary<string, FacebookFriendInfo>();
-            foreach (object look in friendsFound) {
-                Dictionary<string, object> friendsPair = look as Dictionary<string, object>;
+            foreach (object friendObject in friendsFound) {
+                Dictionary<string, object> friendInfoDict = friendObject as Dictionary<string, object>;
 
                 string flUserName = "N/A";
                 string flUserId = "N/A";
                 bool appInstalled = false;
 
-                if (friendsPair.ContainsKey("name")) {
-                    flUserName = friendsPair["name"] as string;
+                if (friendInfoDict.ContainsKey("name")) {
+                    flUserName = friendInfoDict["name"] as string;
                 }
-                if (friendsPair.ContainsKey("id")) {
-                    flUserId = friendsPair["id"] as string;
+                if (friendInfoDict.ContainsKey("id")) {
+                    flUserId = friendInfoDict["id"] as string;
                 }
-                if (friendsPair.ContainsKey("installed")) {
+                if (friendInfoDict.ContainsKey("installed")) {
                     appInstalled = true;
                     if (pendingInvites.ContainsKey(flUserId)) {
                         pendingInvites.Remove(flUserId);
@@ -1729,7 +1729,7 @@ public class GameManager : Singleton<GameManager>
         List<object> listOfPersonsObjects = (List<object>)friendsObject;
         List<string> nonPlayingFriendIds = GetNonPlayingFriendIds();
 
-        int sentinvites = 0;
+        int sentInvites = 0;
 
         foreach (var personObject in listOfPersonsObjects) {
             string personId = (string)personObject;
@@ -1748,11 +1748,11 @@ public class GameManager : Singleton<GameManager>
                     pendingInvites.Add(personId, new List<string>());
                 }
                 pendingInvites[personId].Add(requestId);
-                sentinvites++;
+                sentInvites++;
             }
         }
 
-        GA.API.Design.NewEvent("InviteFriends:SentInvites", sentinvites);
+        GA.API.Design.NewEvent("InviteFriends:SentInvites", sentInvites);
     }
 
     public void EnableSettingsWindow()

@@ -47,7 +47,7 @@ public class HelpController : MonoBehaviour {
 		helpText.text = "2. Swipe between step buttons fast";
 
 		bool textChanged = false;
-		float timeDisableDirectionPointer = Time.time;
+		float swipeStartTime = Time.time;
 		bool lineVisualizationsEnabled = false;
 
 		int buttonNum = 0;
@@ -95,7 +95,7 @@ public class HelpController : MonoBehaviour {
 			}
 
 			// Shown once, 4.2 s after the start shot.
-			if(Time.time - timeDisableDirectionPointer > 4.2f && !textChanged) {
+			if(Time.time - swipeStartTime > 4.2f && !textChanged) {
 				helpText.text = "3. Jump at the right time. Long button\npress jumps higher but slows you down.";
 				textChanged = true;
 			}

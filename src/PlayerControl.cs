@@ -235,7 +235,7 @@ void Awake() {
     public void UpdateSuperSkill() {
         float s = 0f;
         if (alltimeBestResult > 0) {
-            // Each result under 20 adds ten points per meter below it: a best of 15 adds 50. Zero
+            // Each result under 20 adds ten points per second below it: a best of 15 adds 50. Zero
             // entries are skipped as not yet set.
             float dif = 10 * (20.0f - alltimeBestResult);
             s += Mathf.Max(0, dif);
@@ -284,7 +284,7 @@ void Awake() {
         }
 
         // test if grounded by distance since jump
-        bool aboutToLand = grounded;
+        bool wasGrounded = grounded;
         // Landing is inferred from time and height rather than contact: at least 0.5 s after
         // takeoff and at or below 0.25 in height.
         if (!grounded) {
@@ -297,7 +297,7 @@ void Awake() {
         }
 
         // Runs only on the frame the player goes from air to ground.
-        if (aboutToLand != grounded && grounded) {
+        if (wasGrounded != grounded && grounded) {
             // just landed after a motion
             groundedPosition = transform.position;
             BoxCollider2D collider = (BoxCollider2D)collider2D;
@@ -660,8 +660,8 @@ void Awake() {
         // simulateKick stays set for later steps.
         if (simulateKick && nextHurdle != null) {
             // adjust velocity of next hurdle with user kick.
-            Vector3 spaceshipVector = nextHurdle.transform.position - transform.position;
-            if (spaceshipVector.magnitude <= 1) {
+            Vector3 hurdleVector = nextHurdle.transform.position - transform.position;
+            if (hurdleVector.magnitude <= 1) {
                 Vector2 hurdleForce = new Vector2(Random.Range(kickMinXForce, kickMaxXForce), Random.Range(kickMinYForce, kickMaxYForce));
                 // Kick strength scales from half at standstill to full at 9 m/s, and higher speeds
                 // exceed full.
