@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 22: the small components of the scene.
+/// The small components of the scene.
 /// </summary>
 public class ComponentTests : GameTest
 {

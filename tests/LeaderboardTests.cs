@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 13 (leaderboards), 14 (sign-in), 15 (invites), 16 (log out) and 21 (score server).
+/// The leaderboards, sign-in, invites, log out and the score server.
 /// </summary>
 public class LeaderboardTests : GameTest
 {

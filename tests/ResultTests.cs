@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 18 (share), 19 (rating prompt), 20 (restart during a run) and 23 (screenshot key).
+/// Sharing the result, the rating prompt, a restart during a run and the screenshot key.
 /// </summary>
 public class ResultTests : GameTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 17: the saved game (playerprefs.txt) across starts; a v1 save; a tampered checksum.
+/// The saved game (playerprefs.txt) across starts; a v1 save; a tampered checksum.
 /// </summary>
 public class SaveLoadTests : GameTest
 {
